@@ -2,6 +2,8 @@ using System.ComponentModel;
 using System.Numerics;
 using System.Timers;
 using System.Windows.Input;
+using PunchPerfect.Models;
+using PunchPerfect.Services;
 
 namespace PunchPerfect;
 

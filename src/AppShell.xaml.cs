@@ -1,0 +1,9 @@
+namespace PunchPerfect;
+
+public partial class AppShell : Shell
+{
+	public AppShell()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,66 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace PunchPerfect.Tests;
+
+public class WorkoutTests
+{
+    // Countdown 5 s, 2 rounds of 30 s and 10 s rest: the steppers' minimums
+    private static TestPhone StartShortWorkout()
+    {
+        TestPhone phone = new TestPhone();
+        phone.Do("tap NEW BOXING WORKOUT");
+        phone.Until("== BoxingSessionSetup ==");
+        phone.Do("set CountdownTimeStepper 5");
+        phone.Do("set RoundsStepper 2");
+        phone.Do("set RoundTimeStepper 30");
+        phone.Do("set RestLengthStepper 10");
+        phone.Do("tap START BOXING");
+        phone.Until("ROUND 1 of 2");
+        return phone;
+    }
+
+    [Fact]
+    public void ShortWorkoutRunsRoundsWithCallsAndRestToTheEnd()
+    {
+        using TestPhone phone = StartShortWorkout();
+
+        phone.Until("GET READY... 0:05");
+        phone.Until("BOX 0:30");
+        // A call shows the combination so far and the boxer's head or body for its last punch
+        phone.Until(screen => Regex.IsMatch(screen, @"boxer_white_head\n([HB] )*H \n|boxer_white_body\n([HB] )*B \n"), "a call");
+        phone.Until("REST 0:10");
+        phone.Until("ROUND 2 of 2");
+        phone.Until("BOX 0:30");
+        Assert.Contains("WORKOUT FINISHED", phone.Until("WORKOUT FINISHED"));
+    }
+
+    [Fact]
+    public void PauseHoldsTheClockUntilTappedAgain()
+    {
+        using TestPhone phone = StartShortWorkout();
+        phone.Until("GET READY... 0:04");
+
+        phone.Do("tap Pause");
+        phone.Until("IsPaused is True");
+        Thread.Sleep(1000);
+        Assert.Contains("IsPaused is True", phone.Phone.Screen());
+
+        phone.Do("tap Pause");
+        phone.Until("GET READY... 0:03");
+    }
+
+    [Fact]
+    public void ExitStopsTheWorkoutAndShowsTheMainPage()
+    {
+        using TestPhone phone = StartShortWorkout();
+        phone.Until("GET READY... 0:04");
+        Page workout = phone.Phone.Page;
+
+        phone.Do("tap Exit");
+        phone.Until("== MainPage ==");
+        string status = workout.FindByName<Label>("lblStatus").Text;
+        Thread.Sleep(1000);
+        Assert.Equal(status, workout.FindByName<Label>("lblStatus").Text);
+    }
+}
