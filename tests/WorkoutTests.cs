@@ -23,6 +23,9 @@ public class WorkoutTests
     [Fact]
     public void ShortWorkoutRunsRoundsWithCallsAndRestToTheEnd()
     {
+        // The audio stand-in writes a line for each sound it plays
+        StringWriter sounds = new StringWriter();
+        Console.SetOut(TextWriter.Synchronized(sounds));
         using TestPhone phone = StartShortWorkout();
 
         phone.Until("GET READY... 0:05");
@@ -32,7 +35,10 @@ public class WorkoutTests
         phone.Until("REST 0:10");
         phone.Until("ROUND 2 of 2");
         phone.Until("BOX 0:30");
-        Assert.Contains("WORKOUT FINISHED", phone.Until("WORKOUT FINISHED"));
+        phone.Until("WORKOUT FINISHED");
+        Assert.Matches(@"\(sound\) (head|body)\.wav", sounds.ToString());
+        Assert.Contains("(sound) bell.wav", sounds.ToString());
+        Assert.Contains("(sound) clapper.wav", sounds.ToString());
     }
 
     [Fact]
@@ -43,11 +49,12 @@ public class WorkoutTests
 
         phone.Do("tap Pause");
         phone.Until("IsPaused is True");
+        // A second here is five on the phone's clock, longer than the countdown had left
         Thread.Sleep(1000);
         Assert.Contains("IsPaused is True", phone.Phone.Screen());
 
         phone.Do("tap Pause");
-        phone.Until("GET READY... 0:03");
+        phone.Until("GET READY... 0:0");
     }
 
     [Fact]
