@@ -28,11 +28,11 @@ new Thread(() =>
     string? line;
     while ((line = Console.ReadLine()?.Trim()) != null && line != "quit")
     {
-        string[] words = line.Split(' ', 2);
         if (line.Length == 0)
         {
             continue;
         }
+        string[] words = line.Split(' ', 2);
         if (words[0] == "wait" && words.Length == 2 && double.TryParse(words[1], CultureInfo.InvariantCulture, out double seconds))
         {
             Thread.Sleep(TimeSpan.FromSeconds(seconds));
