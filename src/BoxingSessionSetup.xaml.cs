@@ -15,6 +15,6 @@ public partial class BoxingSessionSetup : ContentPage
 
     void OnBackClicked(object sender, EventArgs e)
     {
-        Navigation.PushAsync(new MainPage());
+        Navigation.PopAsync();
     }
 }

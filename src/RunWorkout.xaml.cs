@@ -52,9 +52,10 @@ public partial class RunWorkout : ContentPage
 
         Dispatcher.StartTimer(TimeSpan.FromSeconds(1), () =>
         {
-            // While paused, the tick is skipped but true is returned so the dispatcher timer keeps
-            // firing. Resuming then continues from the same TimeRemaining.
-            return IsPaused ? true : TimerTick();
+            // While paused, the tick is skipped but IsRunning is returned so the dispatcher timer
+            // keeps firing until the workout is stopped. Resuming then continues from the same
+            // TimeRemaining.
+            return IsPaused ? IsRunning : TimerTick();
         });
     }
 
@@ -134,7 +135,7 @@ public partial class RunWorkout : ContentPage
         }
         catch (Exception ex)
         {
-            // do nothing
+            System.Diagnostics.Debug.WriteLine(ex);
         }
 
 
@@ -179,7 +180,7 @@ public partial class RunWorkout : ContentPage
         StopWorkout();
         // Handle the "Exit" button click event here
         // This code will be executed when the "Exit" button is clicked
-        Application.Current.MainPage.Navigation.PushAsync(new MainPage());
+        Application.Current.MainPage.Navigation.PopToRootAsync();
     }
 
     private void StopWorkout()

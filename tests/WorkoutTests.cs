@@ -58,7 +58,7 @@ public class WorkoutTests
     }
 
     [Fact]
-    public void ExitStopsTheWorkoutAndShowsTheMainPage()
+    public void ExitStopsTheWorkoutAndGoesBackToTheMainPage()
     {
         using TestPhone phone = StartShortWorkout();
         phone.Until("GET READY... 0:04");
@@ -66,6 +66,8 @@ public class WorkoutTests
 
         phone.Do("tap Exit");
         phone.Until("== MainPage ==");
+        // Back to the first main page, with nothing left to go back to
+        Assert.Single(phone.Phone.Shell.Navigation.NavigationStack);
         string status = workout.FindByName<Label>("lblStatus").Text;
         Thread.Sleep(1000);
         Assert.Equal(status, workout.FindByName<Label>("lblStatus").Text);

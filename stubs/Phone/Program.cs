@@ -39,7 +39,14 @@ new Thread(() =>
             continue;
         }
         string command = line;
-        phone.Loop.Dispatch(() => Console.WriteLine($"> {command}" + (phone.Command(command) is string error ? $": {error}" : "")));
+        // The next command waits for this one and for what it hands on to the main thread
+        using ManualResetEventSlim done = new ManualResetEventSlim();
+        phone.Loop.Dispatch(() =>
+        {
+            Console.WriteLine($"> {command}" + (phone.Command(command) is string error ? $": {error}" : ""));
+            phone.Loop.Dispatch(done.Set);
+        });
+        done.Wait();
     }
     phone.Loop.Quit();
 }) { IsBackground = true }.Start();
