@@ -3,7 +3,6 @@ using System.Linq;
 using System.ComponentModel;
 using PunchPerfect.Services;
 using PunchPerfect.Models;
-using static Microsoft.Maui.Controls.Internals.Profile;
 
 namespace PunchPerfect
 {
