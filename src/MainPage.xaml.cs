@@ -55,7 +55,6 @@ public partial class MainPage : ContentPage
 	                        await MainThread.InvokeOnMainThreadAsync(() =>
 	                        {
 	                            PurchaseFullVersion.Text = @"GET FULL VERSION: " + firstProduct.LocalizedPrice;
-	                            return;
 	                        });
 	                    }
 	                      
@@ -86,7 +85,6 @@ public partial class MainPage : ContentPage
 		    PurchaseFullVersion.IsEnabled = false;
 		    AppConstants.FullVersionPurchased = true;
 	    });
-	    return;
     }
 
 

@@ -270,7 +270,7 @@ public partial class RunWorkout : ContentPage
                 UpdateStatusLabel(ConverterService.GetEnumDescription(CurrentState) + " " + ConverterService.ConvertSecondsToMinutesAndSeconds(TimeRemaining));
             });
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             // do nothing
         }
